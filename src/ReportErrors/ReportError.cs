@@ -12,8 +12,14 @@ namespace Galsalia.KillTask.ReportErrors {
         
         /// <remarks/>
         public ReportError() {
-            // Default endpoint; setting Url on an instance before a call sends it elsewhere.
-            this.Url = "https://reports.example/webservices/reporterrors/reporterror.asmx";
+            string urlSetting = System.Configuration.ConfigurationSettings.AppSettings["Galsalia.KillTask.ReportErrors.ReportError"];
+            if ((urlSetting != null)) {
+                this.Url = urlSetting;
+            }
+            else {
+                // Default endpoint; setting Url on an instance before a call sends it elsewhere.
+                this.Url = "https://reports.example/webservices/reporterrors/reporterror.asmx";
+            }
         }
         
         /// <remarks/>
