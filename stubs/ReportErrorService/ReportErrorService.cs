@@ -23,22 +23,10 @@ namespace Galsalia.KillTask.ReportErrorService
 			{
 				HttpListenerContext context = listener.GetContext();
 				XmlDocument request = new XmlDocument();
-				XmlNode report = null;
-				try
-				{
-					request.Load(context.Request.InputStream);
-					XmlNamespaceManager names = new XmlNamespaceManager(request.NameTable);
-					names.AddNamespace("r", ServiceNamespace);
-					report = request.SelectSingleNode("//r:ReportSystemException", names);
-				}
-				catch(XmlException){}
-
-				if(report == null)
-				{
-					context.Response.StatusCode = 500;
-					context.Response.Close();
-					continue;
-				}
+				request.Load(context.Request.InputStream);
+				XmlNamespaceManager names = new XmlNamespaceManager(request.NameTable);
+				names.AddNamespace("r", ServiceNamespace);
+				XmlNode report = request.SelectSingleNode("//r:ReportSystemException", names);
 
 				Console.WriteLine("Report from {0} version {1}:\n{2}\nStack trace:\n{3}\n",
 					report["strAppSource", ServiceNamespace].InnerText, report["strVersion", ServiceNamespace].InnerText,
