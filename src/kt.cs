@@ -30,9 +30,9 @@ namespace Galsalia.KillTask
 			//Display the error message and log it to our site
 			try
 			{
-				// The message box appears only after the report call returns; any failure is
-				// swallowed so reporting never throws.
-				ReportService.ReportSystemException(Password, "Galsalia.KillTask", GetVersionInfo(), ex.ToString(), ex.StackTrace.ToString());
+				// The message box appears after the report call returns, whether or not the report got
+				// through; any failure is swallowed so reporting never throws.
+				ReportError(ex);
 				MessageBox.Show(ex.Message.ToString(), "Unexpected Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 			}
 			catch{}
@@ -63,13 +63,22 @@ namespace Galsalia.KillTask
 				// A missing argument throws IndexOutOfRangeException here, which is ignored below.
 				string processname = args[0].ToString();
 
-				// Five passes catch processes that start again after a kill; any exception ends
-				// all passes.
+				// Five passes catch processes that start again after a kill; a process that exits or
+				// denies access once listed is passed over, and any other exception ends all passes.
 				for(int i = 0; i < 5; i++)
 				{
 					System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(processname);
 					for(int k = 0; k < processes.GetLength(0); k++)
-						processes[k].Kill();
+						try
+						{
+							processes[k].Kill();
+						}
+						catch(InvalidOperationException){} //the process has exited since it was listed
+						catch(System.ComponentModel.Win32Exception ex)
+						{
+							if(ex.ToString().IndexOf("Access is denied") != -1)
+								ErrorReporter.ReportError(ex);
+						}
 
 					// Pumping messages serves as a short pause between passes.
 					for(int j = 0; j < 1000; j++)
@@ -80,7 +89,7 @@ namespace Galsalia.KillTask
 			catch(InvalidOperationException ex) //class does not have a process associated with it
 			{
 				//only raise an error if it's not due to the fact the process is not running
-				if(ex.ToString().IndexOf("Cannot process request because the process") != 1 && ex.ToString().IndexOf("has exited") != -1)
+				if(ex.ToString().IndexOf("Cannot process request because the process") != -1 && ex.ToString().IndexOf("has exited") != -1)
 					return;
 
 				ErrorReporter.ReportError(ex);
