@@ -63,8 +63,8 @@ namespace Galsalia.KillTask
 				// A missing argument throws IndexOutOfRangeException here, which is ignored below.
 				string processname = args[0].ToString();
 
-				// Five passes catch processes that start again after a kill; a process that exits or
-				// denies access once listed is passed over, and any other exception ends all passes.
+				// Five passes catch processes that start again after a kill; a process that exits or can't
+				// be killed once listed is passed over, and any other exception ends all passes.
 				for(int i = 0; i < 5; i++)
 				{
 					System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(processname);
