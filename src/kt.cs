@@ -33,7 +33,7 @@ namespace Galsalia.KillTask
 				// The message box appears after the report call returns, whether or not the report got
 				// through; any failure is swallowed so reporting never throws.
 				ReportError(ex);
-				MessageBox.Show(ex.Message.ToString(), "Unexpected Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+				MessageBox.Show(ex.Message, "Unexpected Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 			}
 			catch{}
 		}
@@ -61,7 +61,7 @@ namespace Galsalia.KillTask
 				System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-us");
 
 				// A missing argument throws IndexOutOfRangeException here, which is ignored below.
-				string processname = args[0].ToString();
+				string processname = args[0];
 
 				// Five passes catch processes that start again after a kill; a process that exits or can't
 				// be killed once listed is passed over, and any other exception ends all passes.
