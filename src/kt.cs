@@ -14,10 +14,7 @@ namespace Galsalia.KillTask
 		{
 			try
 			{
-				Assembly a = Assembly.GetExecutingAssembly();
-				AssemblyName an = a.GetName();
-				
-				return an.Version.ToString();
+				return Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			}
 			catch(Exception ex)
 			{
